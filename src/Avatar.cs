@@ -143,11 +143,16 @@ public class Avatar : MonoBehaviour
         // Mode avec une manette commandant deux joueurs
         if(PlayerPrefs.GetInt("OneGamepadForTwo") == 0)
         {
-            // Applied after the keyboard mapping and overrides it for every player except player
-            // 1. Player n reads slot 2n-1, so player 2 gets 3 and player 3 gets 5.
+            // Applied after the keyboard mapping, for every player except player 1. Player n
+            // reads slot 2n-1, so player 2 gets 3 and player 3 gets 5; with the keyboard this
+            // moves down two slots, as above, so player 2 gets 1 and player 3 gets 3.
             if(noPlayer > 1)
             {
                 noPlayerInput = noPlayer + (noPlayer - 1);
+                if(PlayerPrefs.GetInt("UseKeyboard") == 1)
+                {
+                    noPlayerInput -= 2;
+                }
             }
         }
         ++NUMBER_AVATARS;

@@ -34,10 +34,12 @@ public class Game : MonoBehaviour
 	void Start ()
 	{
 	    // Each Avatar's Awake runs inside Instantiate, so AVATARS is filled before the random
-	    // pick. spawn and charactersIndex need at least nbPlayers entries.
+	    // pick. spawn and charactersIndex need at least nbPlayers entries. Without shared pads,
+	    // player i + 1 chose in slot 2i.
 	    for(int i = 0; i < nbPlayers; ++i)
 		{
-			Instantiate(model_joueur[charactersIndex[i]], spawn[i].transform.position, new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			int slot = PlayerPrefs.GetInt("OneGamepadForTwo") == 0 ? 2 * i : i;
+			Instantiate(model_joueur[charactersIndex[slot]], spawn[i].transform.position, new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 		}
 		int randomPlayer = Random.Range(0, Avatar.AVATARS.Count);
 		Avatar.AVATARS[randomPlayer].renderer.material.color = Color.red;

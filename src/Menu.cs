@@ -7,10 +7,10 @@ public class Menu : MonoBehaviour
 
 	void Start()
 	{
-		// The first run stores 1 for both settings and saves, but leaves the fields at their
-		// defaults.
+		// The first run stores 1 for both settings and saves, and the toggles show it.
 		if(!PlayerPrefs.HasKey("UseKeyboard"))
 		{
+			useKeyboard = true;
 			PlayerPrefs.SetInt("UseKeyboard", 1);
 			PlayerPrefs.Save();
 		}
@@ -28,6 +28,7 @@ public class Menu : MonoBehaviour
 		}
 		if(!PlayerPrefs.HasKey("OneGamepadForTwo"))
 		{
+			oneGamepadForTwo = true;
 			PlayerPrefs.SetInt("OneGamepadForTwo", 1);
 			PlayerPrefs.Save();
 		}

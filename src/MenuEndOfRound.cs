@@ -24,8 +24,7 @@ public class MenuEndOfRound : MonoBehaviour
 
 		if (indexPlayerVictorious != -1)
 		{
-			// Shows the 0-based slot index.
-			titleRounds.text = "Player " + indexPlayerVictorious + " wins !";
+			titleRounds.text = "Player " + (indexPlayerVictorious + 1) + " wins !";
 			audio.Play();
 		}
 
@@ -47,7 +46,7 @@ public class MenuEndOfRound : MonoBehaviour
 			{
 				if (indexPlayerVictorious == -1)
 				{
-			    	Application.LoadLevel("ArenaI-" + Game.levelIndex);
+			    	Application.LoadLevel("ArenaI-" + (Game.levelIndex + 1));
 				}
 				else
 				{
@@ -66,7 +65,7 @@ public class MenuEndOfRound : MonoBehaviour
 			{
 				if (indexPlayerVictorious == -1)
 				{
-			    	Application.LoadLevel("ArenaI-" + Game.levelIndex);
+			    	Application.LoadLevel("ArenaI-" + (Game.levelIndex + 1));
 				}
 				else
 				{
