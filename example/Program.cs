@@ -128,7 +128,7 @@ public static class Program
 			if (picture != null && picture.enabled)
 			{
 				Rect r = picture.pixelInset;
-				parts.Add(string.Format(CultureInfo.InvariantCulture, "picture {0} at x {1}-{2}, y {3}-{4}{5}", picture.texture, r.x, r.x + r.width, r.y, r.y + r.height, picture.color.a < 1 ? ", greyed" : ""));
+				parts.Add(string.Format(CultureInfo.InvariantCulture, "picture {0} at x {1}-{2}, y {3}-{4}{5}", picture.texture, r.x, r.x + r.width, r.y, r.y + r.height, picture.color.a < 1 ? ", alpha " + picture.color.a : ""));
 			}
 			GUIText guiText = g.GetComponent<GUIText>();
 			if (guiText != null && guiText.enabled)

@@ -310,7 +310,7 @@ public static class Scenes
 		AudioSource source = g.AddComponent<AudioSource>();
 		Child("model", g, Vector3.zero).AddComponent<Animator>();
 		GameObject text = Child("text", g, Vector3.zero);
-		text.AddComponent<TextMesh>();
+		text.AddComponent<TextMesh>().characterSize = 0.08f;
 		GameObject shield = Child("bouclier", g, Vector3.zero);
 		Box<BoxCollider>(shield, new Vector3(2.4f, 2, 2.4f), false);
 		shield.AddComponent<Renderer>().material.mainTexture = new Texture("bouclier");

@@ -35,10 +35,10 @@ public class Game : MonoBehaviour
 	{
 	    // Each Avatar's Awake runs inside Instantiate, so AVATARS is filled before the random
 	    // pick. spawn and charactersIndex need at least nbPlayers entries. Without shared pads,
-	    // player i + 1 chose in slot 2i.
+	    // player i + 1 chose in slot 2i; a player past the last slot keeps slot i.
 	    for(int i = 0; i < nbPlayers; ++i)
 		{
-			int slot = PlayerPrefs.GetInt("OneGamepadForTwo") == 0 ? 2 * i : i;
+			int slot = PlayerPrefs.GetInt("OneGamepadForTwo") == 0 && 2 * i < charactersIndex.Length ? 2 * i : i;
 			Instantiate(model_joueur[charactersIndex[slot]], spawn[i].transform.position, new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 		}
 		int randomPlayer = Random.Range(0, Avatar.AVATARS.Count);

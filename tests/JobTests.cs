@@ -189,6 +189,15 @@ public class JobTests
 		Avatar other = Avatar.AVATARS.Single(a => !a.IsHunter);
 
 		hunter.transform.position = new Vector3(0, 0, 0);
+		other.transform.position = new Vector3(4, 0, 0);
+		fire gun = hunter.GetComponent<fire>();
+		Renderer held = gun.LaMuerte.transform.GetChild(1).renderer;
+		Run("press Fire_Keyboard_P" + hunter.NoPlayer, "wait 0.2");
+		Assert.False(held.enabled);
+		Run("press Fire_Keyboard_P" + hunter.NoPlayer, "wait 0.6");
+		Assert.True(gun.CurrentBullet == null);
+		Assert.True(held.enabled);
+
 		other.transform.position = new Vector3(0, 0, 4);
 		Run("press Fire_Keyboard_P" + hunter.NoPlayer, "wait 0.5");
 		Assert.True(other.IsHunter);
