@@ -113,7 +113,7 @@ public static class Scenes
 			float x = 10 + i * 118;
 			up[i] = Picture("arrowUp_" + (i + 1), new Texture("arrowUp"), x + 30, 400, 40, 40);
 			frames[i] = Picture("frame_" + (i + 1), frameRed, x - 4, 226, 108, 158);
-			characters[i] = Picture("character_" + (i + 1), available[Game.charactersIndex[i] % CHARACTERS], x, 230, 100, 150);
+			characters[i] = Picture("character_" + (i + 1), available[0], x, 230, 100, 150);
 			down[i] = Picture("arrowDown_" + (i + 1), new Texture("arrowDown"), x + 30, 170, 40, 40);
 		}
 		Set(menu, "arrowsUp", up);

@@ -334,7 +334,7 @@ public class Avatar : MonoBehaviour
         {
             if (random < AVATARS[i].timer + temp)
             {
-                AVATARS[i].isHunter = true;
+                AVATARS[i].IsHunter = true;
                 AVATARS[i].GetComponent<fire>().LaMuerteVisible(true);
                 
                 if ((AVATARS[i].GetComponent<fire>().CurrentBullet) != null)

@@ -39,7 +39,7 @@ public class Game : MonoBehaviour
 	    for(int i = 0; i < nbPlayers; ++i)
 		{
 			int slot = PlayerPrefs.GetInt("OneGamepadForTwo") == 0 && 2 * i < charactersIndex.Length ? 2 * i : i;
-			Instantiate(model_joueur[charactersIndex[slot]], spawn[i].transform.position, new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			Instantiate(model_joueur[charactersIndex[slot]], spawn[i].transform.position, Quaternion.identity);
 		}
 		int randomPlayer = Random.Range(0, Avatar.AVATARS.Count);
 		Avatar.AVATARS[randomPlayer].renderer.material.color = Color.red;

@@ -237,14 +237,13 @@ public class MenuNbPlayers : MonoBehaviour
 					PlayerPrefs.Save();
 					
 					// Turning the keyboard off lowers the count to what the remaining setup
-					// allows, and selects that count's button.
+					// allows, but not below two, the smallest count, and selects that count's
+					// button.
 					if(buttonSharedControllers.Current == buttonSharedControllers.Off)
 					{
 						if(Game.nbPlayers > maxPlayersWithoutKeyboardAndSharedControllers)
 						{
-							Game.nbPlayers = maxPlayersWithoutKeyboardAndSharedControllers;
-							// Index is count - 2; a cap below 2 (for example zero pads) gives a
-							// negative index here.
+							Game.nbPlayers = Mathf.Max(maxPlayersWithoutKeyboardAndSharedControllers, 2);
 							buttons[Game.nbPlayers - 2].Current = buttons[Game.nbPlayers - 2].On;
 							maJ = Game.nbPlayers - 2;
 						}
@@ -253,7 +252,7 @@ public class MenuNbPlayers : MonoBehaviour
 					{
 						if(Game.nbPlayers > maxPlayersWithoutKeyboard)
 						{
-							Game.nbPlayers = maxPlayersWithoutKeyboard;
+							Game.nbPlayers = Mathf.Max(maxPlayersWithoutKeyboard, 2);
 							buttons[Game.nbPlayers - 2].Current = buttons[Game.nbPlayers - 2].On;
 							maJ = Game.nbPlayers - 2;
 						}
@@ -302,7 +301,7 @@ public class MenuNbPlayers : MonoBehaviour
 					{
 						if(Game.nbPlayers > maxPlayersWithoutKeyboardAndSharedControllers)
 						{
-							Game.nbPlayers = maxPlayersWithoutKeyboardAndSharedControllers;
+							Game.nbPlayers = Mathf.Max(maxPlayersWithoutKeyboardAndSharedControllers, 2);
 							buttons[Game.nbPlayers - 2].Current = buttons[Game.nbPlayers - 2].On;
 							maJ = Game.nbPlayers - 2;
 						}
@@ -311,7 +310,7 @@ public class MenuNbPlayers : MonoBehaviour
 					{
 						if(Game.nbPlayers > maxPlayersWithoutSharedControllers)
 						{
-							Game.nbPlayers = maxPlayersWithoutSharedControllers;
+							Game.nbPlayers = Mathf.Max(maxPlayersWithoutSharedControllers, 2);
 							buttons[Game.nbPlayers - 2].Current = buttons[Game.nbPlayers - 2].On;
 							maJ = Game.nbPlayers - 2;
 						}

@@ -19,6 +19,12 @@ public class MenuSelectCharacters : MonoBehaviour
 
 	void Start()
 	{
+		// Each slot shows the character it holds, so a return to this screen keeps the picks shown.
+		for(int i = 0; i < 8; i ++)
+		{
+			characters[i].texture = charactersAvailable[Game.charactersIndex[i]];
+		}
+		
 		// With shared pads slots 0..nbPlayers-1 are used. Without, only even slots are used, and
 		// only those below 2 * nbPlayers, so 3 players use slots 0, 2, 4.
 		if(PlayerPrefs.GetInt("OneGamepadForTwo") == 1)

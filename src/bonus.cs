@@ -23,7 +23,13 @@ public class bonus : MonoBehaviour {
 	}
 	
 	void Update () {
-
+		// After a pickup, the hidden object lives on for the rest of timer, for the sound.
+		if (timer > 0) {
+			timer -= Time.deltaTime;
+			if (timer <= 0) {
+				Destroy(this.gameObject);
+			}
+		}
 	}
 
 	void OnTriggerEnter(Collider other){

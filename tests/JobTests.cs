@@ -61,9 +61,10 @@ public class JobTests
 	/// <summary>
 	/// An arena with the bonus spawner kept full, after the countdown.
 	/// </summary>
-	static void PlayArena(int useKeyboard = 1, int oneGamepadForTwo = 1)
+	static void PlayArena(int useKeyboard = 1, int oneGamepadForTwo = 1, int players = 2)
 	{
 		Reset(useKeyboard, oneGamepadForTwo);
+		Game.nbPlayers = players;
 		spawn_bonus.nb_bonus = 99;
 		Program.Start("ArenaI-1");
 		Run("wait 5.1");
@@ -104,6 +105,13 @@ public class JobTests
 
 		Run("click 845 70");
 		Assert.Equal("Select_characters", Application.loadedLevelName);
+
+		// With no pads, each toggle turned off keeps the count at two.
+		Reset(0, 0);
+		Program.Start("Select_nb_players");
+		Run("click 320 215", "click 320 215", "click 640 215", "click 320 215", "click 320 215", "click 640 215", "click 320 215", "click 640 215", "click 640 215");
+		Assert.Equal(2, Game.nbPlayers);
+		Assert.Equal("gui_2_players_on", Picture("guiTexture_2_players"));
 	}
 
 	[Fact]
@@ -126,6 +134,7 @@ public class JobTests
 		Assert.Equal("Select_levels", Application.loadedLevelName);
 
 		Program.Start("Select_characters");
+		Assert.Equal("character_2", Picture("character_1"));
 		Run("key Escape");
 		Assert.Equal("Select_nb_players", Application.loadedLevelName);
 	}
@@ -219,6 +228,16 @@ public class JobTests
 		Assert.Equal("End_of_round", Application.loadedLevelName);
 		Assert.Equal(1, Game.roundsWon[hunter.NoPlayer - 1]);
 		Assert.Equal(0, Game.roundsWon[other.NoPlayer - 1]);
+
+		// A hunter drawn after a death gets a second of grace.
+		PlayArena(players: 3);
+		Avatar first = Avatar.AVATARS.Single(a => a.IsHunter);
+		Run("wait 11.1");
+		Assert.True(first.Dead);
+		Avatar drawn = Avatar.AVATARS.Single(a => a.IsHunter);
+		float left = Field(drawn, "timer");
+		Run("wait 0.5");
+		Assert.Equal(left, Field(drawn, "timer"));
 	}
 
 	[Fact]

@@ -201,6 +201,7 @@ namespace UnityEngine
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Min(int a, int b) { return Math.Min(a, b); }
 		public static float Min(float a, float b) { return Math.Min(a, b); }
+		public static int Max(int a, int b) { return Math.Max(a, b); }
 
 		/// <summary>
 		/// Goes from 0 up to length and back down as t grows.
