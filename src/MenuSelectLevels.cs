@@ -42,8 +42,8 @@ public class MenuSelectLevels : MonoBehaviour
 				if(Input.GetAxis("Horizontal_Keyboard_P1") > 0f && antiRepeatHorizontal)
 				{
 					Game.nbRounds++;
-					// Rounds wrap within 1..6, so 6 + 1 gives 1 and 1 - 1 gives 6.
-					if(Game.nbRounds > 6)
+					// Rounds wrap within 1..MAX_ROUNDS, so 6 + 1 gives 1 and 1 - 1 gives 6.
+					if(Game.nbRounds > Game.MAX_ROUNDS)
 					{
 						Game.nbRounds = 1;
 					}
@@ -57,7 +57,7 @@ public class MenuSelectLevels : MonoBehaviour
 					Game.nbRounds--;
 					if(Game.nbRounds < 1)
 					{
-						Game.nbRounds = 6;
+						Game.nbRounds = Game.MAX_ROUNDS;
 					}
 					
 					numberOfRounds.text = Game.nbRounds.ToString();
@@ -74,7 +74,7 @@ public class MenuSelectLevels : MonoBehaviour
 				if(Input.GetAxis("Horizontal_P1") > 0.9f && antiRepeatHorizontal)
 				{
 					Game.nbRounds++;
-					if(Game.nbRounds > 6)
+					if(Game.nbRounds > Game.MAX_ROUNDS)
 					{
 						Game.nbRounds = 1;
 					}
@@ -88,7 +88,7 @@ public class MenuSelectLevels : MonoBehaviour
 					Game.nbRounds--;
 					if(Game.nbRounds < 1)
 					{
-						Game.nbRounds = 6;
+						Game.nbRounds = Game.MAX_ROUNDS;
 					}
 					
 					numberOfRounds.text = Game.nbRounds.ToString();
