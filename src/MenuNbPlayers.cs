@@ -111,7 +111,6 @@ public class MenuNbPlayers : MonoBehaviour
 			}
 		}
 		
-		string[] joystickNames = Input.GetJoystickNames();
 		// Only the length matters here; more than four pads are ignored.
 		Game.nbControllers = Mathf.Min(Input.GetJoystickNames().Length, 4);
 		
@@ -148,7 +147,7 @@ public class MenuNbPlayers : MonoBehaviour
 	{	
 		// Index of the count button pressed or forced this frame; -1 means none. Used at the end
 		// to turn the other count buttons off.
-		int maJ = -1;
+		int selectedButton = -1;
 		// BOUTONS NOMBRE DE JOUEURS
 		for (int i = 0; i < Mathf.Min(maxPlayers - 1, 8) && i < buttons.Count && buttons.Count >= 0; i++)
 		{
@@ -200,7 +199,7 @@ public class MenuNbPlayers : MonoBehaviour
 							// If no cap reaches i + 2, the count is still set without changing
 							// either toggle.
 							Game.nbPlayers = i + 2;
-							maJ = i;
+							selectedButton = i;
 						}
 					}
 					else
@@ -245,7 +244,7 @@ public class MenuNbPlayers : MonoBehaviour
 						{
 							Game.nbPlayers = Mathf.Max(maxPlayersWithoutKeyboardAndSharedControllers, 2);
 							buttons[Game.nbPlayers - 2].Current = buttons[Game.nbPlayers - 2].On;
-							maJ = Game.nbPlayers - 2;
+							selectedButton = Game.nbPlayers - 2;
 						}
 					}
 					else
@@ -254,7 +253,7 @@ public class MenuNbPlayers : MonoBehaviour
 						{
 							Game.nbPlayers = Mathf.Max(maxPlayersWithoutKeyboard, 2);
 							buttons[Game.nbPlayers - 2].Current = buttons[Game.nbPlayers - 2].On;
-							maJ = Game.nbPlayers - 2;
+							selectedButton = Game.nbPlayers - 2;
 						}
 					}
 					
@@ -303,7 +302,7 @@ public class MenuNbPlayers : MonoBehaviour
 						{
 							Game.nbPlayers = Mathf.Max(maxPlayersWithoutKeyboardAndSharedControllers, 2);
 							buttons[Game.nbPlayers - 2].Current = buttons[Game.nbPlayers - 2].On;
-							maJ = Game.nbPlayers - 2;
+							selectedButton = Game.nbPlayers - 2;
 						}
 					}
 					else
@@ -312,7 +311,7 @@ public class MenuNbPlayers : MonoBehaviour
 						{
 							Game.nbPlayers = Mathf.Max(maxPlayersWithoutSharedControllers, 2);
 							buttons[Game.nbPlayers - 2].Current = buttons[Game.nbPlayers - 2].On;
-							maJ = Game.nbPlayers - 2;
+							selectedButton = Game.nbPlayers - 2;
 						}
 					}
 					
@@ -360,9 +359,9 @@ public class MenuNbPlayers : MonoBehaviour
 		
 		// Clears every other count button; the bound 2n+1 covers counts up to 2n+2, i.e.
 		// maxPlayers - 1 indices, at most 8.
-		if (maJ != -1)
+		if (selectedButton != -1)
 			for(int i = 0; i < Mathf.Min(2 * Game.nbControllers + 1, 8) && i < buttons.Count; i++)
-				if (i != maJ)
+				if (i != selectedButton)
 					buttons[i].Current = buttons[i].Off;
 		
 		// Released only here, after all buttons were checked for this frame.
