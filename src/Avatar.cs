@@ -51,7 +51,7 @@ public class Avatar : MonoBehaviour
     private bool b3s = false;
     private bool b2s = false;
     private bool b1s = false;
-    public Game sound_dead;
+    public Game game;
     private bool dead = false;
 
     /// <summary>
@@ -114,7 +114,7 @@ public class Avatar : MonoBehaviour
         textmesh.text = "10";
         start_max_speed = maxSpeed;
 
-        sound_dead = GameObject.Find("Main").GetComponent<Game>();
+        game = GameObject.Find("Main").GetComponent<Game>();
     }
 
     void Awake()
@@ -314,7 +314,7 @@ public class Avatar : MonoBehaviour
 
     void Die()
 	{
-        sound_dead.play_death();
+        game.play_death();
        
 
         // The new hunter is drawn with odds proportional to the time each player has left. Dead
@@ -327,34 +327,34 @@ public class Avatar : MonoBehaviour
 		}
 
         float random = Random.Range(0f, time_total);
-        float temp = 0f;
+        float time_before = 0f;
         // For timers 10, 5 and 0 the total is 15. A roll of 12 falls in [10, 15) and picks the
         // second player.
         for(int i = 0; i < AVATARS.Count; i++)
         {
-            if (random < AVATARS[i].timer + temp)
+            if (random < AVATARS[i].timer + time_before)
             {
                 AVATARS[i].IsHunter = true;
                 AVATARS[i].GetComponent<fire>().LaMuerteVisible(true);
                 
-                if ((AVATARS[i].GetComponent<fire>().CurrentBullet) != null)
+                if (AVATARS[i].GetComponent<fire>().CurrentBullet != null)
                 {
                     GameObject.Destroy(AVATARS[i].GetComponent<fire>().CurrentBullet);
-                    (AVATARS[i].GetComponent<fire>().CurrentBullet) = null;
+                    AVATARS[i].GetComponent<fire>().CurrentBullet = null;
                 }
 
                 // The dying hunter's bullet is removed too, so it cannot outlive its owner.
-                if ((GetComponent<fire>().CurrentBullet) != null)
+                if (GetComponent<fire>().CurrentBullet != null)
                 {
                     GameObject.Destroy(GetComponent<fire>().CurrentBullet);
-                    (GetComponent<fire>().CurrentBullet) = null;
+                    GetComponent<fire>().CurrentBullet = null;
                 }
 
                 break;
             }
             else
             {
-                temp += AVATARS[i].timer;
+                time_before += AVATARS[i].timer;
             }
         }
         timer = 0f;
