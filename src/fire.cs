@@ -44,16 +44,16 @@ public class fire : MonoBehaviour {
 
 	void Update () {
 		if (Game.begin) {
-			bool state = false;
+			bool firePressed = false;
 			// NoPlayerInput of -1 means keyboard, and keyboard bindings exist only for players 1
 			// and 2.
 			if(avatar.NoPlayerInput != -1){
 				if (Input.GetButtonDown ("Fire_P" + avatar.NoPlayerInput.ToString ())) {
-					state = true;
+					firePressed = true;
 				}
 			} else if(avatar.NoPlayer == 1 || avatar.NoPlayer == 2){
 				if(Input.GetButtonDown("Fire_Keyboard_P" + avatar.NoPlayer.ToString())){
-					state = true;
+					firePressed = true;
 				}
 			}
 
@@ -61,7 +61,7 @@ public class fire : MonoBehaviour {
 			if (timer >= 0)
 				timer -= Time.deltaTime;
 
-			if(state){
+			if(firePressed){
 				if(avatar.IsHunter){
 					// The first press fires and hides the held copy. A press while the bullet is
 					// in flight calls it back.
@@ -72,7 +72,7 @@ public class fire : MonoBehaviour {
 					}else{
 						current_bullet.GetComponent<bullet>().back_player();
 					}
-				}else if(timer <= 0 && !avatar.IsHunter){		//RŽcupŽrŽs le temps du cooldown
+				}else if(timer <= 0 && !avatar.IsHunter){		//Récupérés le temps du cooldown
 					timer = cooldown;
 					current_bullet = Instantiate(bullet_hunted, spawn.transform.position, transform.rotation) as GameObject;
 					current_bullet.GetComponent<bullet>().set_player(gameObject);
