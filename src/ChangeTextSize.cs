@@ -9,6 +9,6 @@ public class ChangeTextSize : MonoBehaviour
     {
         // Scales the authored font size by the ratio of the real width to screenWidth. Authored at
         // 1920 and run at 960, the size is halved.
-        guiText.fontSize = (int)((float)guiText.fontSize * (float)Screen.width / screenWidth);
+        guiText.fontSize = (int)(guiText.fontSize * (float)Screen.width / screenWidth);
     }
 }
