@@ -19,14 +19,14 @@ public class spawn_bonus : MonoBehaviour {
 	public static int nb_bonus;
 
 	int result;
-	float d_width;
-	float d_height;
+	float half_width;
+	float half_height;
 	float timer;
 	public float frequency = 2;
 
 	void Start () {
-		d_width = width/2;
-		d_height = height/2;
+		half_width = width/2;
+		half_height = height/2;
 
 	}
 
@@ -41,22 +41,22 @@ public class spawn_bonus : MonoBehaviour {
 			if (result >= 0 && result <= 0.5f) {
 				// The pickup is placed at y 0, at a random point in a width by height rectangle
 				// centred on the origin.
-				Instantiate(obj1, new Vector3(Random.Range(-d_width, d_width), 0, Random.Range(-d_height, d_height)), Quaternion.identity);
+				Instantiate(obj1, new Vector3(Random.Range(-half_width, half_width), 0, Random.Range(-half_height, half_height)), Quaternion.identity);
 			}
 			if (result > 0.5f && result <= 1) {
-				Instantiate(obj2, new Vector3(Random.Range(-d_width, d_width), 0, Random.Range(-d_height, d_height)), Quaternion.identity);
+				Instantiate(obj2, new Vector3(Random.Range(-half_width, half_width), 0, Random.Range(-half_height, half_height)), Quaternion.identity);
 			}
 			if (result > 1 && result <= 2) {
-				Instantiate(obj3, new Vector3(Random.Range(-d_width, d_width), 0, Random.Range(-d_height, d_height)), Quaternion.identity);
+				Instantiate(obj3, new Vector3(Random.Range(-half_width, half_width), 0, Random.Range(-half_height, half_height)), Quaternion.identity);
 			}
 			if (result > 2 && result <= 3) {
-				Instantiate(obj4, new Vector3(Random.Range(-d_width, d_width), 0, Random.Range(-d_height, d_height)), Quaternion.identity);
+				Instantiate(obj4, new Vector3(Random.Range(-half_width, half_width), 0, Random.Range(-half_height, half_height)), Quaternion.identity);
 			}
 			if (result > 3 && result <= 4) {
-				Instantiate(obj5, new Vector3(Random.Range(-d_width, d_width), 0, Random.Range(-d_height, d_height)), Quaternion.identity);
+				Instantiate(obj5, new Vector3(Random.Range(-half_width, half_width), 0, Random.Range(-half_height, half_height)), Quaternion.identity);
 			}
 			if (result > 4 && result <= 5) {
-				Instantiate(obj6, new Vector3(Random.Range(-d_width, d_width), 0, Random.Range(-d_height, d_height)), Quaternion.identity);
+				Instantiate(obj6, new Vector3(Random.Range(-half_width, half_width), 0, Random.Range(-half_height, half_height)), Quaternion.identity);
 			}
 			timer = frequency;
 			nb_bonus += 1;
